@@ -52,7 +52,7 @@ namespace VeldeDex.Mobile.Forms
 			{
 				throw new NotSupportedException();
 			}
-			if (owner.Mode != CaptureMode.Still)
+			if (owner.Mode != CameraCaptureMode.Still)
 			{
 				throw new NotSupportedException();
 			}
