@@ -13,7 +13,8 @@ namespace Symbian.Camera
 	/// </summary>
 	internal class CCameraObserver : CBase	
 	{
-		private delegate void Callback(CCameraObserver arg, TCallbackEvent ev);
+		private delegate void Callback(IntPtr arg, TCallbackEvent ev);
+		private static readonly Callback callback = new Callback(ObserverCallback);
 		private delegate void FrameBufferCallback(IntPtr frameBuffer, Int32 error);
 		
 		/// <summary>
@@ -52,7 +53,7 @@ namespace Symbian.Camera
 		static extern void SetCallback(
 			IntPtr _this,
 			IntPtr callback,
-			CCameraObserver arg);
+			IntPtr arg);
 		
 		[DllImport("NativeHelper.dll", EntryPoint = "#234", CallingConvention = CallingConvention.ThisCall)]
 		static extern void AttachToAutoFocusL(
@@ -106,10 +107,9 @@ namespace Symbian.Camera
 		internal CCameraObserver(IntPtr nativePointer)
 			: base(nativePointer, false)
 		{
-			// The native side keeps a raw function pointer and this object as the argument; the
-			// delegate built here is not stored, and the pointer comes from the method handle, not
-			// from a marshalled delegate.
-			SetCallback(nativePointer, new Callback(ObserverCallback).Method.MethodHandle.GetFunctionPointer(), this);
+			// The native side keeps a pointer to the marshalled delegate, which the static field
+			// keeps alive, and a weak handle to this object as the argument.
+			SetCallback(nativePointer, Marshal.GetFunctionPointerForDelegate(callback), GCHandle.ToIntPtr(GCHandle.Alloc(this, GCHandleType.Weak)));
 		}
 		
 		public event EventHandler<CCameraEventArgs> Calledback;
@@ -213,10 +213,11 @@ namespace Symbian.Camera
 
 		/// <summary>
 		/// Entry point for native code. Exceptions are swallowed so they never unwind into the
-		/// native caller, and a null argument ends the call quietly.
+		/// native caller, and an observer that is gone ends the call quietly.
 		/// </summary>
-		private static void ObserverCallback(CCameraObserver arg, TCallbackEvent ev)
+		private static void ObserverCallback(IntPtr handle, TCallbackEvent ev)
 		{
+			CCameraObserver arg = GCHandle.FromIntPtr(handle).Target as CCameraObserver;
 			if (arg == null)
 			{
 				return;
