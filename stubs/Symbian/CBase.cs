@@ -39,8 +39,8 @@ namespace Symbian
 			if (this.owns && this.nativePtr != IntPtr.Zero)
 			{
 				Delete(this.nativePtr);
+				this.nativePtr = IntPtr.Zero;
 			}
-			this.nativePtr = IntPtr.Zero;
 		}
 	}
 }
