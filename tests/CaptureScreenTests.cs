@@ -117,7 +117,10 @@ namespace Tests
         public void EnterThenSelectSavesTheFirstFreeNameOrTheDefaultName()
         {
             this.Open();
+            int focused = 0;
+            this.screen.Camera.AutoFocusComplete += (sender, ev) => focused++;
             Assert.Equal(new Size(640, 480), this.Capture());
+            Assert.Equal(1, focused);
             Assert.Equal(Path.Combine(this.directory, "PIC-0001.jpg"), this.dialog.FileName);
 
             this.Open();
