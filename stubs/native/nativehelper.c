@@ -455,12 +455,18 @@ int32_t camera_get_view_finder_mirror(camera_t *c)
 	return c->mirror;
 }
 
+/* The size at an index of a camera's list, for a format that the list is for; 0x0 otherwise. */
+static void enumerate(TSize *size, const TSize *sizes, int32_t count, int32_t formats, int32_t index, int32_t format)
+{
+	int valid = format != 0 && supported(formats, format) && index >= 0 && index < count;
+	size->width = valid ? sizes[index].width : 0;
+	size->height = valid ? sizes[index].height : 0;
+}
+
 void camera_enumerate_capture_sizes(camera_t *c, TSize *size, int32_t index, int32_t format)
 {
 	const device_t *d = &devices[c->index];
-	int valid = format != 0 && supported(d->info.imageFormatsSupported, format) && index >= 0 && index < d->info.numImageSizesSupported;
-	size->width = valid ? d->imageSizes[index].width : 0;
-	size->height = valid ? d->imageSizes[index].height : 0;
+	enumerate(size, d->imageSizes, d->info.numImageSizesSupported, d->info.imageFormatsSupported, index, format);
 }
 
 void camera_prepare_image_capture(camera_t *c, int32_t format, int32_t sizeIndex)
@@ -555,9 +561,7 @@ void camera_cancel_capture_image(camera_t *c)
 void camera_enumerate_video_frame_sizes(camera_t *c, TSize *size, int32_t index, int32_t format)
 {
 	const device_t *d = &devices[c->index];
-	int valid = format != 0 && supported(d->info.videoFrameFormatsSupported, format) && index >= 0 && index < d->info.numVideoFrameSizesSupported;
-	size->width = valid ? d->videoSizes[index].width : 0;
-	size->height = valid ? d->videoSizes[index].height : 0;
+	enumerate(size, d->videoSizes, d->info.numVideoFrameSizesSupported, d->info.videoFrameFormatsSupported, index, format);
 }
 
 void camera_enumerate_video_frame_rates(camera_t *c, float *rate, int32_t rateIndex, int32_t format, int32_t sizeIndex, int32_t exposure)
