@@ -771,7 +771,7 @@ int32_t observer_get_power_on_complete(observer_t *o, int32_t *error)
 int32_t observer_get_view_finder_frame_ready(observer_t *o, bitmap_t **frame)
 {
 	int32_t error;
-	if (!take(o, EViewFinderFrameReady, &error) || o->frame == NULL)
+	if (!take(o, EViewFinderFrameReady, &error))
 	{
 		return 0;
 	}

@@ -1,5 +1,5 @@
 // Stand-in for the phone's Symbian.Windowing.Bmp.CFbsBitmap binding: a bitmap held by the
-// native camera layer, 32 bits a pixel (0x00RRGGBB), rows without padding.
+// native camera layer, 32 bits a pixel (0xFFRRGGBB), rows without padding.
 namespace Symbian.Windowing.Bmp
 {
 	using System;
