@@ -131,6 +131,22 @@ namespace Tests
             this.Open();
             this.Capture();
             Assert.Equal(Path.Combine(this.directory, "shot.jpg"), this.dialog.FileName);
+
+            // Without an initial directory the default images folder is used, and made when missing;
+            // here it lies below the working directory.
+            this.dialog.InitialDirectory = null;
+            string current = Environment.CurrentDirectory;
+            Environment.CurrentDirectory = this.directory;
+            try
+            {
+                this.Open();
+                this.Capture();
+            }
+            finally
+            {
+                Environment.CurrentDirectory = current;
+            }
+            Assert.Equal(Path.Combine(@"C:\Data\Images", "shot.jpg"), this.dialog.FileName);
         }
 
         [Fact]

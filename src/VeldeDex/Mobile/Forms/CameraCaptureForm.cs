@@ -445,7 +445,7 @@ namespace VeldeDex.Mobile.Forms
 			if (directoryName == null || directoryName.Length == 0)
 			{
 				// Without an initial directory, uses E: when that drive exists, otherwise
-				// C:\Data\Images.
+				// C:\Data\Images; the folder is made when it does not exist yet.
 				if (Directory.Exists(@"E:\"))
 				{
 					directoryName = @"E:\Images";
@@ -454,6 +454,7 @@ namespace VeldeDex.Mobile.Forms
 				{
 					directoryName = @"C:\Data\Images";
 				}
+				Directory.CreateDirectory(directoryName);
 			}
 			string fileName = owner.DefaultFileName;
 			string pathName;
@@ -527,6 +528,7 @@ namespace VeldeDex.Mobile.Forms
 		{
 			DisposeBitmaps();
 			FreeCamera();
+			base.OnClosed(e);
 		}
 
 		private void menuItem1_Click(object sender, EventArgs e)
