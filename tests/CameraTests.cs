@@ -103,6 +103,10 @@ namespace Tests
             camera.PrepareVideoCapture(Format.YUV420Planar, sizes[0], 30f);
             camera.BeginVideoCapture();
             Thread.Sleep(200);
+            // A reader that stops early hands its frame back, so both buffers fill again.
+            camera.ReadFrames().First();
+            camera.ReadFrames().First();
+            Thread.Sleep(200);
             int frames = camera.ReadFrames().Count(frame => frame != IntPtr.Zero);
             camera.EndVideoCapture();
             Assert.True(frames >= 1);

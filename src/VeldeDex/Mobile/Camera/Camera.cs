@@ -56,7 +56,8 @@ namespace VeldeDex.Mobile.Camera
     }
     /// <summary>
     /// Wraps one camera device. Callbacks from the observer are turned into the events below; an
-    /// event only reads its result from the observer when someone has subscribed to it.
+    /// event only reads its result from the observer when someone has subscribed to it, or, for
+    /// power-on, when auto-focus is to be attached.
     /// </summary>
     public class Camera : IDisposable
     {
@@ -384,11 +385,16 @@ namespace VeldeDex.Mobile.Camera
             IntPtr frameBuffer;
             while ((frameBuffer = this.observer.NextFrameBuffer()) != IntPtr.Zero)
             {
-                // The frame buffer is released only when the caller asks for the next item; the
-                // returned pointer must not be used after that, and breaking out of the
-                // enumeration early leaves the current buffer unreleased.
-                yield return Camera.GetFrameBufferData(frameBuffer, 0);
-                Camera.ReleaseFrameBuffer(frameBuffer);
+                // The frame buffer is released when the caller asks for the next item or stops the
+                // enumeration early; the returned pointer must not be used after that.
+                try
+                {
+                    yield return Camera.GetFrameBufferData(frameBuffer, 0);
+                }
+                finally
+                {
+                    Camera.ReleaseFrameBuffer(frameBuffer);
+                }
             }
         }
         public void DoAutoFocus()
@@ -433,13 +439,14 @@ namespace VeldeDex.Mobile.Camera
                     break;
 
                 case CCameraObserver.TCallbackEvent.EPowerOnComplete:
-                    if (this.PowerOnComplete != null)
+                    if ((this.PowerOnComplete != null) || (this.autoFocus != null))
                     {
                         if (this.observer.GetPowerOnComplete(out error))
                         {
-                            // Auto-focus is attached only after a successful power-on; if the
-                            // observer rejects it, auto-focus is dropped and SupportsAutoFocus
-                            // turns false for the rest of this object's life.
+                            // Auto-focus is attached after a successful power-on, whether or not
+                            // anyone subscribed to PowerOnComplete; if the observer rejects it,
+                            // auto-focus is dropped and SupportsAutoFocus turns false for the rest
+                            // of this object's life.
                             if ((error == 0) && (this.autoFocus != null))
                             {
                                 try
@@ -451,7 +458,10 @@ namespace VeldeDex.Mobile.Camera
                                     this.autoFocus = null;
                                 }
                             }
-                            this.PowerOnComplete(this, new CameraEventArgs(error));
+                            if (this.PowerOnComplete != null)
+                            {
+                                this.PowerOnComplete(this, new CameraEventArgs(error));
+                            }
                         }
                     }
                     break;
