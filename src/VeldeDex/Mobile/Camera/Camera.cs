@@ -26,8 +26,8 @@ namespace VeldeDex.Mobile.Camera
     }
     public class CameraBitmapEventArgs : CameraEventArgs
     {
-    private Bitmap frame;
-    internal CameraBitmapEventArgs(Bitmap frame, int error) : base(error)
+        private Bitmap frame;
+        internal CameraBitmapEventArgs(Bitmap frame, int error) : base(error)
         {
             this.frame = frame;
         }
@@ -285,12 +285,12 @@ namespace VeldeDex.Mobile.Camera
         public Size[] GetVideoSizes(Format format)
         {
             CameraInfo cameraInfo = this.CameraInfo;
-            Size[] size = new Size[cameraInfo.NumVideoFrameSizesSupported];
-            for (int i = 0; i < size.Length; i++)
+            Size[] sizes = new Size[cameraInfo.NumVideoFrameSizesSupported];
+            for (int i = 0; i < sizes.Length; i++)
             {
-                size[i] = this.device.EnumerateVideoFrameSizes(i, format);
+                sizes[i] = this.device.EnumerateVideoFrameSizes(i, format);
             }
-            return size;
+            return sizes;
         }
         public float[] GetVideoFrameRates(Size size, Format format)
         {
@@ -302,35 +302,35 @@ namespace VeldeDex.Mobile.Camera
                 return new float[0];
             }
             CameraInfo cameraInfo = this.CameraInfo;
-            float[] numArray = new float[cameraInfo.NumVideoFrameRatesSupported];
-            for (int i = 0; i < numArray.Length; i++)
+            float[] rates = new float[cameraInfo.NumVideoFrameRatesSupported];
+            for (int i = 0; i < rates.Length; i++)
             {
-                numArray[i] = this.device.EnumerateVideoFrameRates(i, format, index, Exposure.Auto);
+                rates[i] = this.device.EnumerateVideoFrameRates(i, format, index, Exposure.Auto);
             }
-            return numArray;
+            return rates;
         }
         public Size PrepareImageCapture(Format format, Size size)
         {
             // Returns Size.Empty and prepares nothing when no supported size matches. The returned
             // size is the camera's own orientation, e.g. asking for 480x640 can return 640x480.
-            Size empty = Size.Empty;
-            int indexSize = -1;
+            Size matchedSize = Size.Empty;
+            int sizeIndex = -1;
             CameraInfo cameraInfo = this.CameraInfo;
             for (int i = 0; i < cameraInfo.NumImageSizesSupported; i++)
             {
-                Size size2 = this.device.EnumerateCaptureSizes(i, format);
-                if (size2.Height > 0 && this.SizeMatches(size, size2))
+                Size captureSize = this.device.EnumerateCaptureSizes(i, format);
+                if (captureSize.Height > 0 && this.SizeMatches(size, captureSize))
                 {
-                    empty = size2;
-                    indexSize = i;
+                    matchedSize = captureSize;
+                    sizeIndex = i;
                     break;
                 }
             }
-            if (indexSize >= 0)
+            if (sizeIndex >= 0)
             {
-                this.device.PrepareImageCapture(format, indexSize);
+                this.device.PrepareImageCapture(format, sizeIndex);
             }
-            return empty;
+            return matchedSize;
         }
         public void CaptureImage()
         {
@@ -480,10 +480,10 @@ namespace VeldeDex.Mobile.Camera
 
                 case CCameraObserver.TCallbackEvent.EImageBitmapReady:
                     {
-                        CFbsBitmap bitmap2;
-                        if ((this.ImageBitmapReady != null) && this.observer.GetImageBitmapReady(out bitmap2, out error))
+                        CFbsBitmap image;
+                        if ((this.ImageBitmapReady != null) && this.observer.GetImageBitmapReady(out image, out error))
                         {
-                            this.ImageBitmapReady(this, new CameraBitmapEventArgs(Bitmap.FromNative(bitmap2), error));
+                            this.ImageBitmapReady(this, new CameraBitmapEventArgs(Bitmap.FromNative(image), error));
                         }
                         break;
                     }
