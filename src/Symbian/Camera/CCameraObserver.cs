@@ -174,7 +174,7 @@ namespace Symbian.Camera
 		public unsafe bool GetImageDataReady(out byte[] data, out Int32 error)
 		{
 			data = null;
-			error = 0;;
+			error = 0;
 			TPtrC8 aData = new TPtrC8();
 			if (GetImageDataReady(this.NativePtr, ref aData, ref error))
 			{
