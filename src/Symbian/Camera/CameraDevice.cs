@@ -316,11 +316,11 @@ namespace Symbian.Camera
 
 					Console.WriteLine("NumImageSizesSupported: {0}", info.NumImageSizesSupported);
 					Console.WriteLine("ImageFormatsSupported: {0}", info.ImageFormatsSupported);
-					// The format set is a bit mask; each single bit from 1 to 65536 (17 bits) is
-					// cast back to one Format and probed on its own, and higher bits are never
-					// listed.
+					// The format set is a bit mask; each single bit up to FbsBitmapColor16MU (17
+					// bits) is cast back to one Format and probed on its own, and higher bits are
+					// never listed.
 					int imageFormats = (int)info.ImageFormatsSupported;
-					for (int bit = 1; bit <= 65536; bit *= 2)
+					for (int bit = 1; bit <= (int)Format.FbsBitmapColor16MU; bit *= 2)
 					{
 						if ((imageFormats & bit) == bit)
 						{
