@@ -24,9 +24,9 @@ namespace VeldeDex.Mobile.Forms
 		CameraCaptureDialog owner;
 		private System.Windows.Forms.PictureBox pictureBox;
 		private System.Windows.Forms.Label errorLabel;
-		private System.Windows.Forms.MainMenu mainMenu1;
-		private System.Windows.Forms.MenuItem menuItem1;
-		private System.Windows.Forms.MenuItem menuItem2;
+		private System.Windows.Forms.MainMenu mainMenu;
+		private System.Windows.Forms.MenuItem menuItemBack;
+		private System.Windows.Forms.MenuItem menuItemOptions;
 		private System.Windows.Forms.MenuItem menuItemSelect;
 		private System.Windows.Forms.MenuItem menuItemCancel;
 		Camera.Camera camera;
@@ -66,9 +66,9 @@ namespace VeldeDex.Mobile.Forms
 		{
 			this.pictureBox = new System.Windows.Forms.PictureBox();
 			this.errorLabel = new System.Windows.Forms.Label();
-			this.mainMenu1 = new System.Windows.Forms.MainMenu();
-			this.menuItem1 = new System.Windows.Forms.MenuItem();
-			this.menuItem2 = new System.Windows.Forms.MenuItem();
+			this.mainMenu = new System.Windows.Forms.MainMenu();
+			this.menuItemBack = new System.Windows.Forms.MenuItem();
+			this.menuItemOptions = new System.Windows.Forms.MenuItem();
 			this.SuspendLayout();
 			//
 			// pictureBox
@@ -90,19 +90,19 @@ namespace VeldeDex.Mobile.Forms
 			this.errorLabel.TextAlign = System.Drawing.ContentAlignment.TopCenter;
 			this.errorLabel.Visible = false;
 			//
-			// mainMenu1
+			// mainMenu
 			//
-			this.mainMenu1.MenuItems.Add(this.menuItem1);
-			this.mainMenu1.MenuItems.Add(this.menuItem2);
+			this.mainMenu.MenuItems.Add(this.menuItemBack);
+			this.mainMenu.MenuItems.Add(this.menuItemOptions);
 			//
-			// menuItem1
+			// menuItemBack
 			//
-			this.menuItem1.Text = "Back";
-			this.menuItem1.Click += new System.EventHandler(this.menuItem1_Click);
+			this.menuItemBack.Text = "Back";
+			this.menuItemBack.Click += new System.EventHandler(this.menuItemBack_Click);
 			//
-			// menuItem2
+			// menuItemOptions
 			//
-			this.menuItem2.Text = "Menu";
+			this.menuItemOptions.Text = "Menu";
 			//
 			// CameraCaptureForm
 			//
@@ -114,7 +114,7 @@ namespace VeldeDex.Mobile.Forms
 			this.Controls.Add(this.errorLabel);
 			this.Controls.Add(this.pictureBox);
 			this.KeyPreview = true;
-			this.Menu = this.mainMenu1;
+			this.Menu = this.mainMenu;
 			this.Name = "CaptureDialog";
 			this.Text = "CaptureDialog";
 			this.WindowState = System.Windows.Forms.FormWindowState.Maximized;
@@ -168,7 +168,7 @@ namespace VeldeDex.Mobile.Forms
 			camera.Release();
 			camera.Dispose();
 			camera = null;
-			menuItem2.MenuItems.Clear();
+			menuItemOptions.MenuItems.Clear();
 			menu2option.Clear();
 		}
 
@@ -191,7 +191,7 @@ namespace VeldeDex.Mobile.Forms
 				// index toggle.
 				switchCamera.Text = (currentCameraIndex == 0) ? "Secondary Camera" : "Primary Camera";
 				switchCamera.Click += switchCamera_Click;
-				menuItem2.MenuItems.Add(switchCamera);
+				menuItemOptions.MenuItems.Add(switchCamera);
 			}
 			MenuItem mirrorViewFinder;
 			if (info.SupportsOption(CameraOptions.ViewFinderMirrorSupported))
@@ -199,7 +199,7 @@ namespace VeldeDex.Mobile.Forms
 				mirrorViewFinder = new MenuItem();
 				mirrorViewFinder.Text = "Mirror View Finder";
 				mirrorViewFinder.Click += mirrorViewFinder_Click;
-				menuItem2.MenuItems.Add(mirrorViewFinder);
+				menuItemOptions.MenuItems.Add(mirrorViewFinder);
 			}
 			Size[] sizes = camera.GetCaptureSizes(imageFormat);
 			if (sizes.Length == 0) { throw new NotSupportedException(); }
@@ -210,7 +210,7 @@ namespace VeldeDex.Mobile.Forms
 			{
 				MenuItem size = new MenuItem();
 				size.Text = "Size";
-				menuItem2.MenuItems.Add(size);
+				menuItemOptions.MenuItems.Add(size);
 				foreach (Size s in sizes)
 				{
 					MenuItem sizeSubItem = new MenuItem();
@@ -232,7 +232,7 @@ namespace VeldeDex.Mobile.Forms
 			{
 				MenuItem flash = new MenuItem();
 				flash.Text = "Flash";
-				menuItem2.MenuItems.Add(flash);
+				menuItemOptions.MenuItems.Add(flash);
 				// Each CreateSubMenu returns null for an unsupported mode, so setting Checked on
 				// the default here assumes the camera supports None, Auto exposure and Auto white
 				// balance; PowerOnComplete applies the same three defaults.
@@ -248,7 +248,7 @@ namespace VeldeDex.Mobile.Forms
 			{
 				MenuItem exposure = new MenuItem();
 				exposure.Text = "Exposure";
-				menuItem2.MenuItems.Add(exposure);
+				menuItemOptions.MenuItems.Add(exposure);
 				CreateSubMenu(info, exposure, "Auto", Exposure.Auto).Checked = true;
 				CreateSubMenu(info, exposure, "Night", Exposure.Night);
 				CreateSubMenu(info, exposure, "Backlight", Exposure.Backlight);
@@ -267,7 +267,7 @@ namespace VeldeDex.Mobile.Forms
 			{
 				MenuItem whiteBalance = new MenuItem();
 				whiteBalance.Text = "White Balance";
-				menuItem2.MenuItems.Add(whiteBalance);
+				menuItemOptions.MenuItems.Add(whiteBalance);
 				CreateSubMenu(info, whiteBalance, "Auto", WhiteBalance.Auto).Checked = true;
 				CreateSubMenu(info, whiteBalance, "Daylight", WhiteBalance.Daylight);
 				CreateSubMenu(info, whiteBalance, "Cloudy", WhiteBalance.Cloudy);
@@ -372,7 +372,7 @@ namespace VeldeDex.Mobile.Forms
 			this.pictureBox.Image = ScaleBitmap(bitmap, this.pictureBox.Size);
 			// Swaps Back/Menu for Cancel/Select while the shot is under review; the items are
 			// created once and reused.
-			this.mainMenu1.MenuItems.Clear();
+			this.mainMenu.MenuItems.Clear();
 			if (menuItemCancel == null)
 			{
 				menuItemCancel = new MenuItem();
@@ -382,15 +382,15 @@ namespace VeldeDex.Mobile.Forms
 				menuItemSelect.Text = "Select";
 				menuItemSelect.Click += menuItemSelect_Click;
 			}
-			this.mainMenu1.MenuItems.Add(menuItemCancel);
-			this.mainMenu1.MenuItems.Add(menuItemSelect);
+			this.mainMenu.MenuItems.Add(menuItemCancel);
+			this.mainMenu.MenuItems.Add(menuItemSelect);
 		}
 
 		void HideSelection()
 		{
-			this.mainMenu1.MenuItems.Clear();
-			this.mainMenu1.MenuItems.Add(menuItem1);
-			this.mainMenu1.MenuItems.Add(menuItem2);
+			this.mainMenu.MenuItems.Clear();
+			this.mainMenu.MenuItems.Add(menuItemBack);
+			this.mainMenu.MenuItems.Add(menuItemOptions);
 			DisposeBitmaps();
 			StartViewFinder();
 		}
@@ -501,7 +501,7 @@ namespace VeldeDex.Mobile.Forms
 						readyToCapture = false;
 						// Menus are removed during focus and capture; ShowSelection or
 						// HideSelection restores them.
-						this.mainMenu1.MenuItems.Clear();
+						this.mainMenu.MenuItems.Clear();
 						if (camera.SupportsAutoFocus)
 						{
 							// With autofocus, capture starts from AutoFocusComplete; a failed
@@ -531,7 +531,7 @@ namespace VeldeDex.Mobile.Forms
 			base.OnClosed(e);
 		}
 
-		private void menuItem1_Click(object sender, EventArgs e)
+		private void menuItemBack_Click(object sender, EventArgs e)
 		{
 			base.DialogResult = DialogResult.Cancel;
 		}
