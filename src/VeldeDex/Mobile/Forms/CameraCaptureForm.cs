@@ -81,7 +81,7 @@ namespace VeldeDex.Mobile.Forms
 			//
 			// errorLabel
 			//
-			this.errorLabel.Anchor = ((AnchorStyles) ((AnchorStyles.Left | AnchorStyles.Right)));
+			this.errorLabel.Anchor = AnchorStyles.Left | AnchorStyles.Right;
 			this.errorLabel.ForeColor = System.Drawing.Color.Red;
 			this.errorLabel.Location = new System.Drawing.Point(3, 78);
 			this.errorLabel.Name = "errorLabel";
@@ -569,8 +569,7 @@ namespace VeldeDex.Mobile.Forms
 			{ 
 				return;
 			}
-			Flash flash = (Flash) menu2option[mi];
-			camera.Flash = flash;
+			camera.Flash = (Flash) menu2option[mi];
 			foreach (MenuItem menuItem in mi.Parent.MenuItems)
 			{
 				menuItem.Checked = (mi == menuItem);
@@ -584,8 +583,7 @@ namespace VeldeDex.Mobile.Forms
 			{ 
 				return;
 			}
-			Exposure exposure = (Exposure) menu2option[mi];
-			camera.Exposure = exposure;
+			camera.Exposure = (Exposure) menu2option[mi];
 			foreach (MenuItem menuItem in mi.Parent.MenuItems)
 			{
 				menuItem.Checked = (mi == menuItem);
@@ -599,8 +597,7 @@ namespace VeldeDex.Mobile.Forms
 			{ 
 				return;
 			}
-			WhiteBalance wb = (WhiteBalance) menu2option[mi];
-			camera.WhiteBalance = wb;
+			camera.WhiteBalance = (WhiteBalance) menu2option[mi];
 			foreach (MenuItem menuItem in mi.Parent.MenuItems)
 			{
 				menuItem.Checked = (mi == menuItem);
